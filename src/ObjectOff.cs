@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ObjectOff : MonoBehaviour
+{
+    void Disable()
+    {
+        gameObject.SetActive(false);
+    }
+}

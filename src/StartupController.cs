@@ -1,0 +1,146 @@
+using UnityEngine;
+using System.Collections;
+using Assets.Scripts;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+public class StartupController : MonoBehaviour
+{
+    [SerializeField]
+    private Text loadingText;
+
+   
+
+    private void Awake()
+    {
+        Messenger<int, int>.AddListener("MANAGERS_PROGRESS", OnManagersProgress);
+        Messenger.AddListener("MANAGERS_STARTED", OnManagersStarted);
+    }
+    
+    void Start()
+    {
+        if (PlayerPrefs.GetInt("FirstLaunch") != 1)
+        {
+            PlayerPrefs.SetInt("FirstLaunch", 1);
+            PlayerPrefs.SetInt("platformWorld", 1);
+            PlayerPrefs.SetInt("greenballWorld", 1);
+            PlayerPrefs.SetInt("torchWorld", 1);
+            PlayerPrefs.SetInt("playerWorld", 1);
+            PlayerPrefs.SetInt("GB", 1);
+            PlayerPrefs.SetInt("myWorld", 1);
+            PlayerPrefs.SetFloat("SoundVolume", 0.3f);
+            PlayerPrefs.SetFloat("MusicVolume", 0.3f);
+            PlayerPrefs.SetInt("Access1", 1);
+            FirstLaunchGame();
+        }
+
+        StartCoroutine(LateLoading());
+    }
+
+    
+    //Поиск и соответствие языка пользователя (при первом запуске языка)
+    void FirstLaunchGame()
+    {
+        switch (Application.systemLanguage.ToString())
+        {
+
+            case "English":
+                PlayerPrefs.SetInt("language", 0);
+                LanguageManager.instance.SetLang("EN");
+                PlayerPrefs.Save();
+                break;
+            case "Russian":
+                PlayerPrefs.SetInt("language", 1);
+                LanguageManager.instance.SetLang("RU");
+                PlayerPrefs.Save();
+                break;
+            case "Japanese":
+                PlayerPrefs.SetInt("language", 2);
+                LanguageManager.instance.SetLang("JP");
+                PlayerPrefs.Save();
+                break;
+            case "Spanish":
+                PlayerPrefs.SetInt("language", 3);
+                LanguageManager.instance.SetLang("ES");
+                PlayerPrefs.Save();
+                break;
+            case "Portuguese":
+                PlayerPrefs.SetInt("language", 4);
+                LanguageManager.instance.SetLang("PT");
+                PlayerPrefs.Save();
+                break;
+            case "German":
+                PlayerPrefs.SetInt("language", 5);
+                LanguageManager.instance.SetLang("DE");
+                PlayerPrefs.Save();
+                break;
+            case "ChineseTraditional":
+                PlayerPrefs.SetInt("language", 6);
+                LanguageManager.instance.SetLang("CNT");
+                PlayerPrefs.Save();
+                break;
+            case "ChineseSimplified":
+                PlayerPrefs.SetInt("language", 7);
+                LanguageManager.instance.SetLang("CNS");
+                PlayerPrefs.Save();
+                break;
+            case "Italian":
+                PlayerPrefs.SetInt("language", 8);
+                LanguageManager.instance.SetLang("IT");
+                PlayerPrefs.Save();
+                break;
+            case "French":
+                PlayerPrefs.SetInt("language", 9);
+                LanguageManager.instance.SetLang("FR");
+                PlayerPrefs.Save();
+                break;
+            case "Arabic":
+                PlayerPrefs.SetInt("language", 10);
+                LanguageManager.instance.SetLang("AR");
+                PlayerPrefs.Save();
+                break;
+            case "Korean":
+                PlayerPrefs.SetInt("language", 11);
+                LanguageManager.instance.SetLang("KR");
+                PlayerPrefs.Save();
+                break;
+            default:
+                PlayerPrefs.SetInt("language", 0);
+                LanguageManager.instance.SetLang("EN");
+                PlayerPrefs.Save();
+                break;
+        }
+    }
+
+    //Запуск корутин
+    IEnumerator LateLoading()
+    {
+        yield return new WaitForEndOfFrame();
+
+        loadingText.text = LanguageManager.instance.GetWord("Loading");
+        if (PlayerPrefs.GetInt("language") == (int)LanguageName.AR)
+        {
+            loadingText.text = ArabicSupport.ArabicFixer.Fix(loadingText.text);
+            loadingText.fontSize = 70;
+        }  
+    }
+
+    private void OnDestroy()
+    {
+        Messenger<int, int>.RemoveListener("MANAGERS_PROGRESS", OnManagersProgress);
+        Messenger.RemoveListener("MANAGERS_STARTED", OnManagersStarted);
+    }
+    private void OnManagersProgress(int numReady, int numModules)
+    {
+        float progress = (float)numReady / numModules;
+    }
+
+    private void OnManagersStarted()
+    {
+        Managers.Mission.activeScreen("SandBox");
+    }
+    //Язык пользователя
+    private enum LanguageName
+    {
+        EN, RU, JP, ES, PT, DE, CNT, CNS, IT, FR, AR, KR
+    };
+}
