@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Assets.Scripts;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 public class StartupController : MonoBehaviour
