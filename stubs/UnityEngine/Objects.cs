@@ -32,6 +32,11 @@ namespace UnityEngine
             return null;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return PlayerLoop.objects.ToArray().Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).ToArray();
+        }
+
         /// <summary>Clones a prefab or scene object with its components and children.</summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
@@ -100,11 +105,17 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
         /// <summary>Calls the named method on every script of this object, as animation events do.</summary>
         public void SendMessage(string methodName)
         {
             foreach (Component c in components.ToArray()) PlayerLoop.Send(c, methodName);
+        }
+
+        public static GameObject Find(string name)
+        {
+            return PlayerLoop.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
@@ -153,6 +164,7 @@ namespace UnityEngine
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 
         internal Component Copy()
         {
