@@ -1,0 +1,42 @@
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>Runs the game through the example host, as a player starts it.</summary>
+static class Play
+{
+    /// <summary>A first launch: no saved prefs, the system language of the culture.</summary>
+    public static void Fresh(string culture = "en-US", int seed = 1)
+    {
+        PlayerPrefs.DeleteAll();
+        Launch(culture, seed);
+    }
+
+    /// <summary>A new start of the program that keeps the saved prefs.</summary>
+    public static void Launch(string culture = "en-US", int seed = 1)
+    {
+        foreach (string field in new[] { "isRestart", "startGameLoginCheck" })
+            typeof(GameController).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        CultureInfo.CurrentUICulture = new CultureInfo(culture);
+        Random.InitState(seed);
+        Host.Boot();
+    }
+
+    /// <summary>Runs the input lines and gives the screens they printed.</summary>
+    public static string Do(params string[] lines)
+    {
+        var screens = new StringBuilder(Host.Screen());
+        foreach (string line in lines)
+        {
+            Host.Run(line);
+            screens.Append(Host.Screen());
+        }
+        return screens.ToString();
+    }
+
+    public static Text Text(string name) { return Host.Find<Text>(name); }
+
+    public static GameController Game { get { return GameController.Instance; } }
+}
