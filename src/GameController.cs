@@ -532,7 +532,7 @@ public class GameController : MonoBehaviour {
         {
             if (PlayerPrefs.GetFloat("TotalPlaying") < timeFirstRate)
             {
-                PlayerPrefs.SetFloat("TotalPlaying", timeToRate + Time.time);
+                PlayerPrefs.SetFloat("TotalPlaying", timeToRate + Time.timeSinceLevelLoad);
             }
 
             if (PlayerPrefs.GetFloat("TotalPlaying") >= timeFirstRate)
@@ -658,9 +658,7 @@ public class GameController : MonoBehaviour {
                                                 PlayerPrefs.GetInt("EndTimeMinute"), 
                                                 PlayerPrefs.GetInt("EndTimeSecond"));
 
-        if (AddEndTimePlayerPops.Subtract(DateTime.Now).Hours >= 0 &&
-            AddEndTimePlayerPops.Subtract(DateTime.Now).Minutes >= 0 && 
-            AddEndTimePlayerPops.Subtract(DateTime.Now).Seconds > 0 )
+        if (AddEndTimePlayerPops.Subtract(DateTime.Now).Ticks > 0)
         {
             UnityAdsButton.Instance.EnableTimer();
         } else

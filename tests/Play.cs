@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -34,6 +35,21 @@ static class Play
             screens.Append(Host.Screen());
         }
         return screens.ToString();
+    }
+
+    /// <summary>Switches off the colliders of the level's platforms and balls, so a climb can't end.</summary>
+    public static void Harmless()
+    {
+        LevelGenerator level = LevelGenerator.Instance;
+        foreach (GameObject go in level.platforms.Concat(level.greenballs).Concat(level.verticalGreenballs).Concat(Game.LevelBGB))
+            Off(go.transform);
+    }
+
+    private static void Off(Transform t)
+    {
+        CircleCollider2D collider = t.GetComponent<CircleCollider2D>();
+        if (collider != null) collider.enabled = false;
+        for (int i = 0; i < t.childCount; i++) Off(t.GetChild(i));
     }
 
     public static Text Text(string name) { return Host.Find<Text>(name); }

@@ -43,6 +43,7 @@ namespace UnityEngine
             GameObject source = original is Component ? ((Component)(object)original).gameObject : (GameObject)(object)original;
             var map = new Dictionary<object, object>();
             GameObject clone = source.CloneInto(null, map);
+            clone.name = source.name + "(Clone)";
             clone.transform.position = position;
             clone.transform.rotation = rotation;
             foreach (GameObject go in map.Values.OfType<GameObject>()) go.RemapReferences(map);

@@ -122,5 +122,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get { return PlayerLoop.deltaTime; } }
         public static float time { get { return (float)PlayerLoop.time; } }
+        public static float timeSinceLevelLoad { get { return (float)(PlayerLoop.time - PlayerLoop.levelLoadTime); } }
     }
 }

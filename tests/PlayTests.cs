@@ -1,0 +1,137 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests
+{
+    private static GameController Game { get { return Play.Game; } }
+
+    private static void InPlay()
+    {
+        Play.Fresh();
+        PlayerPrefs.SetInt("Manual", 1);
+        Play.Do("wait 0.1", "NewGame");
+    }
+
+    [Fact]
+    public void NewGameShowsTheManualTheFirstTimeAndThenGoesStraightToPlay()
+    {
+        Play.Fresh();
+        Play.Do("wait 0.1", "NewGame");
+
+        Assert.True(Game.manualWindow.activeSelf);
+        Assert.True(Game.yesForStartStudy.isActiveAndEnabled);
+        Assert.False(Game.menuWindow.activeSelf);
+        Assert.True(Game.Camera.GetComponent<CameraController>().enabled);
+        Assert.False(Game.player.GetComponent<CircleCollider2D>().enabled);
+
+        Play.Do("NoStudy");
+        Assert.False(Game.manualWindow.activeSelf);
+        Assert.True(Game.player.GetComponent<CircleCollider2D>().enabled);
+        Assert.True(Play.Text("ScoreText").isActiveAndEnabled);
+
+        Play.Do("MainMenu", "wait 0.1", "NewGame");
+        Assert.False(Game.manualWindow.activeSelf);
+        Assert.False(Game.menuWindow.activeSelf);
+        Assert.True(Game.player.GetComponent<CircleCollider2D>().enabled);
+    }
+
+    [Fact]
+    public void SwipesMoveOneLaneOrStepAndQuickStepsScoreDouble()
+    {
+        InPlay();
+        Play.Harmless();
+
+        string screens = Play.Do("up", "up", "left");
+
+        Vector3 place = Game.player.transform.position;
+        Assert.InRange(place.y, -8.96f + 2 * 2.56f - 0.15f, -8.96f + 2 * 2.56f);
+        Assert.InRange(place.x, -1.7f, -1.6f);
+        Assert.Equal(2, Game.jumpCount);
+        Assert.Contains("[ScoreText] Score: / 100", screens);
+        Assert.Contains("[ScoreText] Score: / 200", screens);
+
+        Play.Do("up", "up");
+        Assert.Equal("Score:\n x2 400", Play.Text("ScoreText").text);
+        Play.Do("up");
+        Assert.Equal(600, GameController.playerScore);
+    }
+
+    [Fact]
+    public void AMoveAskedDuringAnotherIsDoneAfterIt()
+    {
+        InPlay();
+        Play.Harmless();
+
+        Input.Feed(new Touch { position = new Vector2(500, 500), phase = TouchPhase.Began });
+        PlayerLoop.Frame();
+        Input.Feed(new Touch { position = new Vector2(500, 700), phase = TouchPhase.Ended });
+        PlayerLoop.Frame();
+        Input.Feed(new Touch { position = new Vector2(500, 500), phase = TouchPhase.Began });
+        PlayerLoop.Frame();
+        Input.Feed(new Touch { position = new Vector2(700, 500), phase = TouchPhase.Ended });
+        PlayerLoop.Frame();
+        Play.Do("wait 1.5");
+
+        Assert.InRange(Game.player.transform.position.y, -8.96f + 2.56f - 0.15f, -8.96f + 2.56f);
+        Assert.InRange(Game.player.transform.position.x, 1.6f, 1.7f);
+    }
+
+    [Fact]
+    public void IdlingPastTheWaitingTimeLowersTheScoreButNotBelowZero()
+    {
+        InPlay();
+        Play.Harmless();
+        Play.Do("up", "wait 2.5");
+        Assert.Equal(100, GameController.playerScore);
+
+        Play.Do("wait 1");
+        Assert.InRange(GameController.playerScore, 97, 99);
+
+        Play.Do("wait 40");
+        Assert.Equal(0, GameController.playerScore);
+    }
+
+    [Fact]
+    public void TheLevelKeepsGeneratingAsThePlayerClimbs()
+    {
+        InPlay();
+        LevelGenerator level = LevelGenerator.Instance;
+        Assert.All(level.platforms, p => Assert.True(p.activeSelf && p.GetComponent<Animator>().GetBool("PL1")));
+        Assert.All(level.torchs.Concat(level.greenballs), o => Assert.True(o.activeSelf));
+        Assert.All(Game.clouds, c => Assert.False(c.activeSelf));
+        Play.Harmless();
+
+        bool verticalOverPlayer = false;
+        for (int i = 0; i < 26; i++)
+        {
+            Play.Do("up");
+            verticalOverPlayer |= level.verticalGreenballs.Any(b => b.activeSelf && b.transform.position.x == 0
+                && b.transform.position.y > Game.player.transform.position.y);
+        }
+
+        Assert.True(verticalOverPlayer);
+        Assert.True(level.platforms.Min(p => p.transform.position.y) > -10);
+        Assert.Contains(level.coins, c => c.transform.position.y > 0 && level.greenballs.Any(b => Math.Abs(Math.IEEERemainder(c.transform.position.y - b.transform.position.y, 2.56)) < 0.01));
+        Assert.True(GameObject.Find("BG0").transform.position.y > 30);
+        GameObject between = Game.LevelBGB[GameController.takeBetween];
+        Assert.True(between.activeSelf);
+        Assert.Equal(48.64f, between.transform.position.y, 2);
+        Assert.True(between.GetComponent<Animator>().GetBool("L1BGB"));
+        Assert.Contains(level.platforms, p => !p.activeSelf);
+
+        Play.Do("wait 13.1");
+        Assert.Equal(9, level.timeMaxForVerticalBalls);
+    }
+
+    [Fact]
+    public void WorldFiveShowsItsClouds()
+    {
+        Play.Fresh();
+        PlayerPrefs.SetInt("playerWorld", 5);
+        Play.Do("wait 0.1");
+
+        Assert.All(Game.clouds, c => Assert.True(c.activeSelf));
+    }
+}
