@@ -159,6 +159,11 @@ public class GameController : MonoBehaviour {
             isStudy = true;
         }
     }
+    private void OnDestroy()
+    {
+        PurchaseManager.OnPurchaseNonConsumable -= PurchaseManager_OnPurchaseNonConsumable;
+    }
+
     private void PurchaseManager_OnPurchaseNonConsumable(PurchaseEventArgs args)
     {
         if (args.purchasedProduct.definition.id != "ad")
