@@ -25,6 +25,14 @@ static class Play
         Host.Boot();
     }
 
+    /// <summary>A first launch that goes past the manual straight into play.</summary>
+    public static void InPlay()
+    {
+        Fresh();
+        PlayerPrefs.SetInt("Manual", 1);
+        Do("wait 0.1", "NewGame");
+    }
+
     /// <summary>Runs the input lines and gives the screens they printed.</summary>
     public static string Do(params string[] lines)
     {

@@ -7,13 +7,6 @@ public class PlayTests
 {
     private static GameController Game { get { return Play.Game; } }
 
-    private static void InPlay()
-    {
-        Play.Fresh();
-        PlayerPrefs.SetInt("Manual", 1);
-        Play.Do("wait 0.1", "NewGame");
-    }
-
     [Fact]
     public void NewGameShowsTheManualTheFirstTimeAndThenGoesStraightToPlay()
     {
@@ -40,7 +33,7 @@ public class PlayTests
     [Fact]
     public void SwipesMoveOneLaneOrStepAndQuickStepsScoreDouble()
     {
-        InPlay();
+        Play.InPlay();
         Play.Harmless();
 
         string screens = Play.Do("up", "up", "left");
@@ -61,7 +54,7 @@ public class PlayTests
     [Fact]
     public void AMoveAskedDuringAnotherIsDoneAfterIt()
     {
-        InPlay();
+        Play.InPlay();
         Play.Harmless();
 
         Input.Feed(new Touch { position = new Vector2(500, 500), phase = TouchPhase.Began });
@@ -81,7 +74,7 @@ public class PlayTests
     [Fact]
     public void IdlingPastTheWaitingTimeLowersTheScoreButNotBelowZero()
     {
-        InPlay();
+        Play.InPlay();
         Play.Harmless();
         Play.Do("up", "wait 2.5");
         Assert.Equal(100, GameController.playerScore);
@@ -96,7 +89,7 @@ public class PlayTests
     [Fact]
     public void TheLevelKeepsGeneratingAsThePlayerClimbs()
     {
-        InPlay();
+        Play.InPlay();
         LevelGenerator level = LevelGenerator.Instance;
         Assert.All(level.platforms, p => Assert.True(p.activeSelf && p.GetComponent<Animator>().GetBool("PL1")));
         Assert.All(level.torchs.Concat(level.greenballs), o => Assert.True(o.activeSelf));
@@ -123,6 +116,50 @@ public class PlayTests
 
         Play.Do("wait 13.1");
         Assert.Equal(9, level.timeMaxForVerticalBalls);
+
+        Play.Do("up", "up", "up", "up", "up");
+        Assert.True(LevelGenerator.needSecondBall);
+        bool twoAtOnce = false;
+        for (int i = 0; i < 800 && !twoAtOnce; i++)
+        {
+            PlayerLoop.Frame();
+            twoAtOnce = level.verticalGreenballs.Count(b => b.activeSelf) == 2;
+        }
+        Assert.True(twoAtOnce);
+    }
+
+    [Fact]
+    public void TheBallsOfEachBetweenLayerFollowTheirPaths()
+    {
+        Play.InPlay();
+        Play.Harmless();
+        foreach (GameObject between in Game.LevelBGB)
+        {
+            between.SetActive(true);
+            between.transform.position = new Vector2(0, 48.64f);
+        }
+        Game.moveCoordinateBGB1();
+        var low = new System.Collections.Generic.Dictionary<string, Vector2>();
+        var high = new System.Collections.Generic.Dictionary<string, Vector2>();
+        for (int i = 0; i < 400; i++)
+        {
+            PlayerLoop.Frame();
+            foreach (string tag in new[] { "B1_BallOne", "B2_BallOne", "B3_BallOne", "B4_BallOne" })
+            {
+                Vector2 p = GameObject.FindGameObjectWithTag(tag).transform.position;
+                low[tag] = i == 0 ? p : new Vector2(Math.Min(low[tag].x, p.x), Math.Min(low[tag].y, p.y));
+                high[tag] = i == 0 ? p : new Vector2(Math.Max(high[tag].x, p.x), Math.Max(high[tag].y, p.y));
+            }
+        }
+
+        Assert.Equal(new Vector2(-2, 47.36f), low["B1_BallOne"]);
+        Assert.Equal(new Vector2(2, 49.92f), high["B1_BallOne"]);
+        Assert.Equal(-4.5f, low["B2_BallOne"].x, 1);
+        Assert.Equal(4.5f, high["B2_BallOne"].x, 1);
+        Assert.InRange(low["B3_BallOne"].y, 47.3f, 47.36f);
+        Assert.InRange(high["B3_BallOne"].y, 49.92f, 49.98f);
+        Assert.InRange(low["B4_BallOne"].x, -1.98f, -1.92f);
+        Assert.InRange(high["B4_BallOne"].x, 1.92f, 1.98f);
     }
 
     [Fact]

@@ -7,13 +7,6 @@ public class RunEndTests
 {
     private static GameController Game { get { return Play.Game; } }
 
-    private static void InPlay()
-    {
-        Play.Fresh();
-        PlayerPrefs.SetInt("Manual", 1);
-        Play.Do("wait 0.1", "NewGame");
-    }
-
     private static string Touch(GameObject thing)
     {
         thing.transform.position = Game.player.transform.position;
@@ -23,7 +16,7 @@ public class RunEndTests
     [Fact]
     public void ACoinIsCountedHiddenAndShownOnce()
     {
-        InPlay();
+        Play.InPlay();
         GameObject coin = LevelGenerator.Instance.coins[0];
 
         string screens = Touch(coin);
@@ -45,7 +38,7 @@ public class RunEndTests
     [Fact]
     public void TouchingABallEndsTheRunWithTheGameOverScreenAndTheAdTimer()
     {
-        InPlay();
+        Play.InPlay();
         DateTime end = DateTime.Now.AddHours(1).AddSeconds(1);
         PlayerPrefs.SetInt("EndTimeYear", end.Year);
         PlayerPrefs.SetInt("EndTimeMonth", end.Month);
@@ -84,7 +77,7 @@ public class RunEndTests
     [Fact]
     public void AfterGameOverRestartGoesToPlayAndTheFirstRestartPastTheRateTimeAsksForARating()
     {
-        InPlay();
+        Play.InPlay();
         Touch(LevelGenerator.Instance.greenballs[0]);
         Play.Do("restartLevel", "wait 0.1");
         Assert.False(Game.menuWindow.activeSelf);
@@ -157,7 +150,7 @@ public class RunEndTests
     [Fact]
     public void AnimationEventsHideTheirObject()
     {
-        InPlay();
+        Play.InPlay();
         Touch(LevelGenerator.Instance.coins[0]);
 
         Play.Do("send EasyCoin1 Disable", "send Player PlayerOff");
