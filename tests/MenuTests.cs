@@ -138,7 +138,7 @@ public class MenuTests
     public void ACompletedPurchaseUnlocksTheShopWorldOrGivesTheStarterPackOnce()
     {
         InMenu();
-        Play.Do("restartLevel", "wait 0.1", "MainMenu", "wait 0.1", "OpenWorldsButton", "OpenAndCloseShop", "BuyFreeAndShop 3");
+        Play.Do("restartLevel", "wait 0.1", "MainMenu", "wait 0.1", "OpenWorldsButton", "PromoCheck", "ClosePromo", "BuyFreeAndShop 3");
         Bought("sworld3");
         string screens = Play.Do("wait 0.1");
         Assert.Equal(1, PlayerPrefs.GetInt("sworld3"));
@@ -166,7 +166,7 @@ public class MenuTests
         Product bought = store.products.WithID("sworld5");
         typeof(Product).GetProperty("receipt").SetValue(bought, "receipt");
 
-        Play.Do("OpenWorldsButton", "OpenAndCloseShop");
+        Play.Do("OpenWorldsButton", "PromoCheck");
         typeof(Product).GetProperty("receipt").SetValue(bought, null);
 
         Assert.Equal(1, PlayerPrefs.GetInt("sworld5"));
