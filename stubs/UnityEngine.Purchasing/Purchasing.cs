@@ -44,8 +44,6 @@ namespace UnityEngine.Purchasing
 
         internal ProductCollection(IEnumerable<Product> products) { this.products = products.ToList(); }
 
-        public Product[] all { get { return products.ToArray(); } }
-
         public Product WithID(string id) { return products.FirstOrDefault(p => p.definition.id == id); }
     }
 

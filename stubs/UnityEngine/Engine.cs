@@ -23,25 +23,21 @@ namespace UnityEngine
                 values = new Dictionary<string, object>();
                 if (!File.Exists(path)) return values;
                 foreach (string[] p in File.ReadAllLines(path).Select(l => l.Split(new[] { '\t' }, 3)).Where(p => p.Length == 3))
-                    values[p[1]] = p[0] == "int" ? int.Parse(p[2], CultureInfo.InvariantCulture)
-                        : p[0] == "float" ? (object)float.Parse(p[2], CultureInfo.InvariantCulture) : p[2];
+                    values[p[1]] = p[0] == "int" ? int.Parse(p[2], CultureInfo.InvariantCulture) : (object)float.Parse(p[2], CultureInfo.InvariantCulture);
                 return values;
             }
         }
 
         public static int GetInt(string key) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : 0; }
         public static float GetFloat(string key) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : 0; }
-        public static string GetString(string key) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : ""; }
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetFloat(string key, float value) { Values[key] = value; }
-        public static void SetString(string key, string value) { Values[key] = value; }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
         public static void DeleteAll() { values = new Dictionary<string, object>(); }
 
         public static void Save()
         {
-            File.WriteAllLines(path, Values.Select(kv => (kv.Value is int ? "int" : kv.Value is float ? "float" : "string")
+            File.WriteAllLines(path, Values.Select(kv => (kv.Value is int ? "int" : "float")
                 + "\t" + kv.Key + "\t" + Convert.ToString(kv.Value, CultureInfo.InvariantCulture)));
         }
     }

@@ -204,8 +204,6 @@ namespace UnityEngine
             }
             return PlayerLoop.StartRoutine(this, routine);
         }
-
-        public void StopAllCoroutines() { PlayerLoop.StopRoutines(r => r.owner == this); }
     }
 
     public class Transform : Component
