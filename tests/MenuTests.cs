@@ -180,8 +180,8 @@ public class MenuTests
         PlayerPrefs.SetInt("Manual", 1);
         GameController.playerScore = 300;
         Play.Do("NewGame");
-        LevelGenerator.Instance.greenballs[0].transform.position = Game.player.transform.position;
-        Play.Do("wait 0.1", "MainMenu", "wait 0.1");
+        Play.Touch(LevelGenerator.Instance.greenballs[0]);
+        Play.Do("MainMenu", "wait 0.1");
         Play.Launch();
         typeof(GameController).GetField("startGameLoginCheck", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
         Play.Do("wait 0.1");
@@ -190,8 +190,8 @@ public class MenuTests
         Assert.Matches("signed in[^\n]*\n[^\n]*leaderboard YOUR_LEADERBOARD_ID shown: no scores", screens);
         GameController.playerScore = 1200;
         Play.Do("NewGame");
-        LevelGenerator.Instance.greenballs[0].transform.position = Game.player.transform.position;
-        screens = Play.Do("wait 0.1", "RecordsButton", "AchivmentButton");
+        Play.Touch(LevelGenerator.Instance.greenballs[0]);
+        screens = Play.Do("RecordsButton", "AchivmentButton");
         Assert.Contains("leaderboard YOUR_LEADERBOARD_ID shown: 1200", screens);
         Assert.Matches("achievements shown: .*YOUR_ACHIEVEMENT_03_ID \\(completed\\)", screens);
     }

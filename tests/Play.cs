@@ -9,19 +9,19 @@ using UnityEngine.UI;
 static class Play
 {
     /// <summary>A first launch: no saved prefs, the system language of the culture.</summary>
-    public static void Fresh(string culture = "en-US", int seed = 1)
+    public static void Fresh(string culture = "en-US")
     {
         PlayerPrefs.DeleteAll();
-        Launch(culture, seed);
+        Launch(culture);
     }
 
     /// <summary>A new start of the program that keeps the saved prefs.</summary>
-    public static void Launch(string culture = "en-US", int seed = 1)
+    public static void Launch(string culture = "en-US")
     {
         foreach (string field in new[] { "isRestart", "startGameLoginCheck" })
             typeof(GameController).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         CultureInfo.CurrentUICulture = new CultureInfo(culture);
-        Random.InitState(seed);
+        Random.InitState(1);
         Host.Boot();
     }
 
@@ -31,6 +31,13 @@ static class Play
         Fresh();
         PlayerPrefs.SetInt("Manual", 1);
         Do("wait 0.1", "NewGame");
+    }
+
+    /// <summary>Puts the thing where the player stands and runs a few frames, so they touch.</summary>
+    public static string Touch(GameObject thing)
+    {
+        thing.transform.position = Game.player.transform.position;
+        return Do("wait 0.1");
     }
 
     /// <summary>Runs the input lines and gives the screens they printed.</summary>

@@ -7,19 +7,13 @@ public class RunEndTests
 {
     private static GameController Game { get { return Play.Game; } }
 
-    private static string Touch(GameObject thing)
-    {
-        thing.transform.position = Game.player.transform.position;
-        return Play.Do("wait 0.1");
-    }
-
     [Fact]
     public void ACoinIsCountedHiddenAndShownOnce()
     {
         Play.InPlay();
         GameObject coin = LevelGenerator.Instance.coins[0];
 
-        string screens = Touch(coin);
+        string screens = Play.Touch(coin);
 
         Assert.Equal(1, PlayerPrefs.GetInt("Coins"));
         Assert.False(coin.activeSelf);
@@ -30,7 +24,7 @@ public class RunEndTests
         Assert.Contains("achievement ACHIEVEMENT_ID_07", screens);
         Assert.False(GameController.gameOver);
 
-        screens = Touch(LevelGenerator.Instance.coins[1]);
+        screens = Play.Touch(LevelGenerator.Instance.coins[1]);
         Assert.Equal(2, PlayerPrefs.GetInt("Coins"));
         Assert.DoesNotContain("ACHIEVEMENT_ID_07", screens);
     }
@@ -48,7 +42,7 @@ public class RunEndTests
         PlayerPrefs.SetInt("EndTimeSecond", end.Second);
         GameController.playerScore = 5000;
 
-        string screens = Touch(LevelGenerator.Instance.greenballs[0]);
+        string screens = Play.Touch(LevelGenerator.Instance.greenballs[0]);
 
         Assert.True(GameController.gameOver);
         Assert.Contains("sound: PlayerDie", screens);
@@ -68,7 +62,7 @@ public class RunEndTests
 
         PlayerPrefs.SetInt("EndTimeYear", 2000);
         Play.Do("restartLevel", "wait 0.1");
-        Touch(LevelGenerator.Instance.platforms[0]);
+        Play.Touch(LevelGenerator.Instance.platforms[0]);
         Assert.True(GameController.gameOver);
         Assert.True(Host.Find<Button>("FreeCoinsButton").interactable);
         Assert.Null(Play.Text("AdTimerText"));
@@ -78,14 +72,14 @@ public class RunEndTests
     public void AfterGameOverRestartGoesToPlayAndTheFirstRestartPastTheRateTimeAsksForARating()
     {
         Play.InPlay();
-        Touch(LevelGenerator.Instance.greenballs[0]);
+        Play.Touch(LevelGenerator.Instance.greenballs[0]);
         Play.Do("restartLevel", "wait 0.1");
         Assert.False(Game.menuWindow.activeSelf);
         Assert.False(GameController.gameOver);
         Assert.False(Game.rateWindow.activeSelf);
 
         Play.Do("wait 121");
-        Touch(LevelGenerator.Instance.greenballs[0]);
+        Play.Touch(LevelGenerator.Instance.greenballs[0]);
         Play.Do("restartLevel");
         Assert.True(Game.rateWindow.activeSelf);
         Assert.Null(Play.Text("RestartText"));
@@ -96,7 +90,7 @@ public class RunEndTests
 
         PlayerPrefs.SetInt("Rate", 0);
         Play.Do("NewGame");
-        Touch(LevelGenerator.Instance.greenballs[0]);
+        Play.Touch(LevelGenerator.Instance.greenballs[0]);
         Play.Do("restartLevel");
         Assert.True(Game.rateWindow.activeSelf);
         Play.Do("RateTimeReset", "wait 0.1");
@@ -133,11 +127,11 @@ public class RunEndTests
 
         ball.gameObject.SetActive(false);
         Play.Do("up");
-        Touch(GameObject.Find("StudyPlatform0"));
+        Play.Touch(GameObject.Find("StudyPlatform0"));
         Assert.Equal(new Vector3(0, -8.96f, 0), Game.player.transform.position);
         Assert.False(GameController.gameOver);
 
-        Touch(GameObject.Find("Finish"));
+        Play.Touch(GameObject.Find("Finish"));
         Assert.True(GameController.gameOver);
         Assert.True(Game.finalStudyLogo.activeSelf);
 
@@ -151,7 +145,7 @@ public class RunEndTests
     public void AnimationEventsHideTheirObject()
     {
         Play.InPlay();
-        Touch(LevelGenerator.Instance.coins[0]);
+        Play.Touch(LevelGenerator.Instance.coins[0]);
 
         Play.Do("send EasyCoin1 Disable", "send Player PlayerOff");
 

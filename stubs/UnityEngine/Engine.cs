@@ -12,7 +12,7 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        public static string path = "PlayerPrefs.txt";
+        private const string path = "PlayerPrefs.txt";
         private static Dictionary<string, object> values;
 
         private static Dictionary<string, object> Values

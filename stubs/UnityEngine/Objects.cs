@@ -23,13 +23,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            foreach (GameObject go in PlayerLoop.objects.ToArray())
-            {
-                if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                    if (type.IsInstanceOfType(c)) return c;
-            }
-            return null;
+            return FindObjectsOfType<Component>().FirstOrDefault(type.IsInstanceOfType);
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -150,7 +144,7 @@ namespace UnityEngine
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
                         object value = f.GetValue(c);
-                        if (value != null && !(value is GameObject && value == this) && map.ContainsKey(value)) f.SetValue(c, map[value]);
+                        if (value != null && map.ContainsKey(value)) f.SetValue(c, map[value]);
                     }
         }
     }
