@@ -41,11 +41,11 @@ public class BGMover : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("isShopWorld") == 1)
             {
-                Animator.SetBool("L" + PlayerPrefs.GetInt("myWorld").ToString() + "BGS1", true);
+                Animator.SetBool("L" + GameController.numberActiveWorld.ToString() + "BGS1", true);
             }
             else
             {
-                Animator.SetBool("L" + PlayerPrefs.GetInt("myWorld").ToString() + "BG1", true);
+                Animator.SetBool("L" + GameController.numberActiveWorld.ToString() + "BG1", true);
             }
         }
     }

@@ -344,19 +344,19 @@ public class GameController : MonoBehaviour {
             {
                 foreach (IAchievement achievement in achievements)
                 {
-                    if (achievement.id == "achiv04" && achievement.completed)
+                    if (achievement.id == achiv04 && achievement.completed)
                     {
                         PlayerPrefs.SetInt("LessTime", 1);
                     }
-                    else
+                    else if (achievement.id == achiv04)
                     {
                         PlayerPrefs.SetInt("LessTime", 0);
                     }
-                    if (achievement.id == "achiv02" && achievement.completed)
+                    if (achievement.id == PlayerController.achiv02 && achievement.completed)
                     {
                         PlayerPrefs.SetInt("TwiceCoins", 1);
                     }
-                    else
+                    else if (achievement.id == PlayerController.achiv02)
                     {
                         PlayerPrefs.SetInt("TwiceCoins", 0);
                     }
@@ -2077,6 +2077,9 @@ public class GameController : MonoBehaviour {
         }
         worldsWindow.SetActive(true);
         OpenAndCloseShop();
-        StartCoroutine(LogErrorImage());
+        if (PlayerPrefs.GetInt("StarterPack") != 1)
+        {
+            StartCoroutine(LogErrorImage());
+        }
     }
 }

@@ -272,12 +272,11 @@ public class LevelGenerator : MonoBehaviour
         greenballs[countBG2].transform.position = new Vector2(globalGenerationPoints[countBG2].transform.position.x - 3, globalGenerationPoints[countBG2].transform.position.y + c);
          if(countBG2 == 1)
          {
-            string x = greenballs[countBG2].transform.position.y.ToString();
-            if (x == "49.92")
+            if (Mathf.Approximately(greenballs[countBG2].transform.position.y, 49.92f))
             {
                 greenballs[countBG2].SetActive(false);
             }
-            else if (greenballs[countBG2].transform.position.y == 47.36f)
+            else if (Mathf.Approximately(greenballs[countBG2].transform.position.y, 47.36f))
             {
                 greenballs[countBG2].SetActive(false);
             }
@@ -411,7 +410,10 @@ public class LevelGenerator : MonoBehaviour
                     {
                         i = 0;
                     }
-                    i++;
+                    else
+                    {
+                        i++;
+                    }
                     if (playerCoordinate.transform.position.x > -0.2f && playerCoordinate.transform.position.x < 0.2f)
                     {
                         int a = Random.Range(0, 2);
@@ -451,15 +453,15 @@ public class LevelGenerator : MonoBehaviour
                     verticalGreenballs[i].transform.rotation = Quaternion.Euler(0f, 0f, -90f);
                     verticalGreenballs[i].SetActive(true);
                 }
-                // The next drop is scheduled only after a ball has been placed.
-                StartCoroutine(VerticalTimer());
                 break;
             }
             else
             {
-                i++;
+                continue;
             }
         }
+        // The next drop is scheduled whether or not a slot was free.
+        StartCoroutine(VerticalTimer());
     }
 
     /// <summary>

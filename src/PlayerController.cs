@@ -35,7 +35,7 @@ public class PlayerController : MonoBehaviour
 
     //Achievements codes
     private const string achiv01 = "ACHIEVEMENT_ID_01";
-    private const string achiv02 = "ACHIEVEMENT_ID_02";
+    public const string achiv02 = "ACHIEVEMENT_ID_02";
     private const string achiv07 = "ACHIEVEMENT_ID_07";
 
     private void Awake()

@@ -194,6 +194,15 @@ public class MenuTests
         screens = Play.Do("RecordsButton", "AchivmentButton");
         Assert.Contains("leaderboard YOUR_LEADERBOARD_ID shown: 1200", screens);
         Assert.Matches("achievements shown: .*YOUR_ACHIEVEMENT_03_ID \\(completed\\)", screens);
+
+        // The 300th death and a score of 5000 complete the two achievements that AchievementCheck reads at start.
+        Play.Do("MainMenu", "wait 0.1", "NewGame");
+        PlayerPrefs.SetInt("TotalDies", 299);
+        GameController.playerScore = 5000;
+        Play.Touch(LevelGenerator.Instance.greenballs[0]);
+        Play.Do("MainMenu", "wait 0.1");
+        Assert.Equal(1, PlayerPrefs.GetInt("LessTime"));
+        Assert.Equal(1, PlayerPrefs.GetInt("TwiceCoins"));
     }
 
     [Fact]

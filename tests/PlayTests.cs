@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -126,6 +128,62 @@ public class PlayTests
             twoAtOnce = level.verticalGreenballs.Count(b => b.activeSelf) == 2;
         }
         Assert.True(twoAtOnce);
+    }
+
+    [Fact]
+    public void VerticalBallsTakeTheFirstFreeSlotsAndKeepDroppingWhenNoneIsFree()
+    {
+        Play.InPlay();
+        Play.Harmless();
+        GameObject[] balls = LevelGenerator.Instance.verticalGreenballs;
+        foreach (GameObject ball in balls) ball.GetComponent<GreenBallVerticalMover>().enabled = false;
+        Game.jumpCount = 11;
+        float playerY = Game.player.transform.position.y;
+
+        Assert.True(Drop(() => balls[0].activeSelf));
+        balls[2].SetActive(true);
+        Assert.True(Drop(() => balls[1].activeSelf));
+
+        // The first ball takes the last slot, so the second one wraps round to slot 0.
+        LevelGenerator.needSecondBall = true;
+        Assert.True(Drop(() => balls[3].activeSelf));
+        Assert.Equal(playerY + 8, balls[0].transform.position.y);
+        Assert.Equal(playerY + 9, balls[1].transform.position.y);
+
+        // A drop with every slot taken still schedules the next one.
+        Play.Do("wait 10.1");
+        balls[2].SetActive(false);
+        Assert.True(Drop(() => balls[2].activeSelf));
+    }
+
+    /// <summary>Runs frames until the timer's next drop has placed a ball, at most 11 seconds.</summary>
+    private static bool Drop(Func<bool> placed)
+    {
+        for (int i = 0; i < 550 && !placed(); i++) PlayerLoop.Frame();
+        return placed();
+    }
+
+    [Fact]
+    public void ASecondPointBallOnTheBetweenLayerRowsIsHiddenInAnyCulture()
+    {
+        Play.InPlay();
+        LevelGenerator level = LevelGenerator.Instance;
+        level.globalGenerationPoints[1].transform.position = new Vector2(0, 51.2f);
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+        typeof(LevelGenerator).GetMethod("LevelBallsGeneration", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(level, new object[] { 0, -1.28f, 1 });
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
+
+        Assert.False(level.greenballs[1].activeSelf);
+    }
+
+    [Fact]
+    public void BackgroundsStartInTheActiveWorldWhenNoWorldIsSaved()
+    {
+        Play.Fresh();
+        PlayerPrefs.SetInt("myWorld", 0);
+        Play.Do("wait 0.1");
+
+        Assert.True(GameObject.Find("BG0").GetComponent<Animator>().GetBool("L1BG1"));
     }
 
     [Fact]

@@ -103,6 +103,9 @@ namespace UnityEngine
     {
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
+
+        /// <summary>Equal within a millionth of the larger value.</summary>
+        public static bool Approximately(float a, float b) { return Math.Abs(b - a) < Math.Max(0.000001f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8); }
     }
 
     public static class Random
