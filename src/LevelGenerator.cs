@@ -455,10 +455,6 @@ public class LevelGenerator : MonoBehaviour
                 }
                 break;
             }
-            else
-            {
-                continue;
-            }
         }
         // The next drop is scheduled whether or not a slot was free.
         StartCoroutine(VerticalTimer());
