@@ -496,7 +496,7 @@ public class GameController : MonoBehaviour {
             }
             else
             {
-                soundSliderText.text = (string.Format("{0:N1}", SoundVolume)).ToString();
+                soundSliderText.text = string.Format("{0:N1}", SoundVolume);
             }
 
             if (MusicVolume < 0.1f)
@@ -506,7 +506,7 @@ public class GameController : MonoBehaviour {
             }
             else
             {
-                musicSliderText.text = (string.Format("{0:N1}", MusicVolume)).ToString();
+                musicSliderText.text = string.Format("{0:N1}", MusicVolume);
             }
             PlayerPrefs.SetFloat("SoundVolume", SoundVolume);
             PlayerPrefs.SetFloat("MusicVolume", MusicVolume);

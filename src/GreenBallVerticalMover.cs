@@ -15,7 +15,7 @@ public class GreenBallVerticalMover : MonoBehaviour {
 
     // Main game cicle methods -------------
     void Start () {
-        GameController = FindObjectOfType(typeof(GameController)) as GameController;
+        GameController = FindObjectOfType<GameController>();
         needAnimationBool = true;
 
         if (this.gameObject.tag == "B_Study")

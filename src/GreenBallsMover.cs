@@ -39,7 +39,7 @@ public class GreenBallsMover : MonoBehaviour {
         ballAnimator = GetComponent<Animator>();
     }
     void Start () {
-        GameController = FindObjectOfType(typeof(GameController)) as GameController;
+        GameController = FindObjectOfType<GameController>();
 
 
         if (this.gameObject.tag == "B1_BallOne")
@@ -83,8 +83,7 @@ public class GreenBallsMover : MonoBehaviour {
             B4_GreenballTwo = true;
         }
 
-        int num = Random.Range(0, 2);
-        if (num == 0)
+        if (Random.Range(0, 2) == 0)
         {
             direction = false;
         }

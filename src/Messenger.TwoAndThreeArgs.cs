@@ -118,7 +118,7 @@ public static class Messenger<T, U>
         MessengerInternal.OnBroadcasting(eventType, mode);
 
         var delegates = MessengerInternal.GetInvocationList<Func<T, U, TReturn>>(eventType);
-        var values = delegates.Select(del => del(arg1, arg2)).Cast<TReturn>();
+        var values = delegates.Select(del => del(arg1, arg2));
         foreach (var value in values)
             returnCall(value);
     }
@@ -247,7 +247,7 @@ public static class Messenger<T, U, V>
         MessengerInternal.OnBroadcasting(eventType, mode);
 
         var delegates = MessengerInternal.GetInvocationList<Func<T, U, V, TReturn>>(eventType);
-        var values = delegates.Select(del => del(arg1, arg2, arg3)).Cast<TReturn>();
+        var values = delegates.Select(del => del(arg1, arg2, arg3));
         foreach (var value in values)
             returnCall(value);
     }

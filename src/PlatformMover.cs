@@ -12,8 +12,7 @@ public class PlatformMover : MonoBehaviour
 
     private void Start()
     {
-        int new_offset = Random.Range(0, 2);
-        if (new_offset == 1)
+        if (Random.Range(0, 2) == 1)
         {
             moveDirection = true;
         }

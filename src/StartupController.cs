@@ -130,7 +130,6 @@ public class StartupController : MonoBehaviour
     }
     private void OnManagersProgress(int numReady, int numModules)
     {
-        float progress = (float)numReady / numModules;
     }
 
     private void OnManagersStarted()
