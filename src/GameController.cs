@@ -562,7 +562,7 @@ public class GameController : MonoBehaviour {
 
         if (tempPlayerScore != playerScore && !gameOver && !exitButton.gameObject.activeSelf)
         {
-            if (PlayerPrefs.GetInt("language") != 10)
+            if (PlayerPrefs.GetInt("language") != (int)LanguageName.AR)
             {
                 if (scoreMultiply == 2)
                 {
@@ -752,10 +752,10 @@ public class GameController : MonoBehaviour {
 
     public void Site()
     {
-        if(PlayerPrefs.GetInt("language") == 1)
+        if(PlayerPrefs.GetInt("language") == (int)LanguageName.RU)
         {
             Application.OpenURL("https://www.game-site.example/ru");
-        } else if (PlayerPrefs.GetInt("language") == 2)
+        } else if (PlayerPrefs.GetInt("language") == (int)LanguageName.JP)
         {
             Application.OpenURL("https://www.game-site.example/jp");
         } else

@@ -43,67 +43,67 @@ public class StartupController : MonoBehaviour
         {
 
             case "English":
-                PlayerPrefs.SetInt("language", 0);
+                PlayerPrefs.SetInt("language", (int)LanguageName.EN);
                 LanguageManager.instance.SetLang("EN");
                 PlayerPrefs.Save();
                 break;
             case "Russian":
-                PlayerPrefs.SetInt("language", 1);
+                PlayerPrefs.SetInt("language", (int)LanguageName.RU);
                 LanguageManager.instance.SetLang("RU");
                 PlayerPrefs.Save();
                 break;
             case "Japanese":
-                PlayerPrefs.SetInt("language", 2);
+                PlayerPrefs.SetInt("language", (int)LanguageName.JP);
                 LanguageManager.instance.SetLang("JP");
                 PlayerPrefs.Save();
                 break;
             case "Spanish":
-                PlayerPrefs.SetInt("language", 3);
+                PlayerPrefs.SetInt("language", (int)LanguageName.ES);
                 LanguageManager.instance.SetLang("ES");
                 PlayerPrefs.Save();
                 break;
             case "Portuguese":
-                PlayerPrefs.SetInt("language", 4);
+                PlayerPrefs.SetInt("language", (int)LanguageName.PT);
                 LanguageManager.instance.SetLang("PT");
                 PlayerPrefs.Save();
                 break;
             case "German":
-                PlayerPrefs.SetInt("language", 5);
+                PlayerPrefs.SetInt("language", (int)LanguageName.DE);
                 LanguageManager.instance.SetLang("DE");
                 PlayerPrefs.Save();
                 break;
             case "ChineseTraditional":
-                PlayerPrefs.SetInt("language", 6);
+                PlayerPrefs.SetInt("language", (int)LanguageName.CNT);
                 LanguageManager.instance.SetLang("CNT");
                 PlayerPrefs.Save();
                 break;
             case "ChineseSimplified":
-                PlayerPrefs.SetInt("language", 7);
+                PlayerPrefs.SetInt("language", (int)LanguageName.CNS);
                 LanguageManager.instance.SetLang("CNS");
                 PlayerPrefs.Save();
                 break;
             case "Italian":
-                PlayerPrefs.SetInt("language", 8);
+                PlayerPrefs.SetInt("language", (int)LanguageName.IT);
                 LanguageManager.instance.SetLang("IT");
                 PlayerPrefs.Save();
                 break;
             case "French":
-                PlayerPrefs.SetInt("language", 9);
+                PlayerPrefs.SetInt("language", (int)LanguageName.FR);
                 LanguageManager.instance.SetLang("FR");
                 PlayerPrefs.Save();
                 break;
             case "Arabic":
-                PlayerPrefs.SetInt("language", 10);
+                PlayerPrefs.SetInt("language", (int)LanguageName.AR);
                 LanguageManager.instance.SetLang("AR");
                 PlayerPrefs.Save();
                 break;
             case "Korean":
-                PlayerPrefs.SetInt("language", 11);
+                PlayerPrefs.SetInt("language", (int)LanguageName.KR);
                 LanguageManager.instance.SetLang("KR");
                 PlayerPrefs.Save();
                 break;
             default:
-                PlayerPrefs.SetInt("language", 0);
+                PlayerPrefs.SetInt("language", (int)LanguageName.EN);
                 LanguageManager.instance.SetLang("EN");
                 PlayerPrefs.Save();
                 break;
