@@ -5,7 +5,7 @@ public class BGMover : MonoBehaviour
     #region LESSONS
 
     private const float bgPixels = 10.24f;
-    private const float hzConst = 23.04f;
+    private const float betweenOffsetY = 23.04f;
 
     private GameController GameController;
     private int needChangeCount = 0;
@@ -103,7 +103,7 @@ public class BGMover : MonoBehaviour
         between.SetActive(true);
         // The between layer goes 23.04 above this background's position, which already includes
         // the extra 5.12 shift.
-        between.transform.position = new Vector2(between.transform.position.x, transform.position.y + hzConst);
+        between.transform.position = new Vector2(between.transform.position.x, transform.position.y + betweenOffsetY);
 
         GameController.moveCoordinateBGB1();
     }

@@ -294,7 +294,7 @@ public class GameController : MonoBehaviour {
             for (int i = 0; i < clouds.Length; i++)
             {
                 clouds[i].SetActive(true);
-                MoveCloud[i] = clouds[i].GetComponent<CloudMover>();
+                cloudMovers[i] = clouds[i].GetComponent<CloudMover>();
             }
         }
         else
@@ -328,9 +328,9 @@ public class GameController : MonoBehaviour {
      
         for(; min < max; min++)
         {
-            MoveCloud[min].NewPlatformPosition();
+            cloudMovers[min].NewPlatformPosition();
             if(moveCheck > 2 && moveCheck < 6)
-                MoveCloud[min].ChangeCurrentColor();
+                cloudMovers[min].ChangeCurrentColor();
         }
 
         moveCheck++;
@@ -374,7 +374,7 @@ public class GameController : MonoBehaviour {
         musicSlider.value = MusicVolume = PlayerPrefs.GetFloat("MusicVolume");
         Managers.Audio.PlayRandomMusic();
 
-        MoveCloud = new CloudMover[clouds.Length];
+        cloudMovers = new CloudMover[clouds.Length];
         versionText.text = Application.version;
         timeToRate = PlayerPrefs.GetFloat("TotalPlaying");
 
@@ -896,13 +896,13 @@ public class GameController : MonoBehaviour {
     //==============================================================================================
     private void SetLanguage()
     {
-        LanguageTextKeys count = LanguageTextKeys.NewGame;
+        LanguageTextKeys key = LanguageTextKeys.NewGame;
 
         #region ==== Set language for Adds
         string word;
         for (int i = 0; i < languageTextMassiv.Length; i++)
         {
-            word = count.ToString();
+            word = key.ToString();
             if(i == 14)
             {
                 languageTextMassiv[i].text = LanguageManager.instance.GetWord("Buy");
@@ -935,7 +935,7 @@ public class GameController : MonoBehaviour {
                 }
                 languageTextMassiv[20].lineSpacing = 1;
                 
-                count++;
+                key++;
             }
         }
         #endregion
@@ -1471,7 +1471,7 @@ public class GameController : MonoBehaviour {
     private bool need50 = false;
     private bool needLightCheck =false;
 
-    CloudMover[] MoveCloud;
+    CloudMover[] cloudMovers;
 
     int moveCheck = 0;
 
@@ -1510,7 +1510,7 @@ public class GameController : MonoBehaviour {
     public int positionNearBetween;
 
     [Space]
-    [Header("==== For GreeBallsMover.cs")]
+    [Header("==== For GreenBallsMover.cs")]
     public int greenBallSpeed;
     public float minimumBallX;
     public float maximumBallX;

@@ -50,7 +50,7 @@ public class GreenBallVerticalMover : MonoBehaviour {
         // Vertical balls moving
         if (startYPosition != transform.position.y && !checkNewPosition)
         {
-            Check();
+            SaveStartPosition();
         }
 
         if (!B_Study)
@@ -91,7 +91,7 @@ public class GreenBallVerticalMover : MonoBehaviour {
     // -------------------------------------
 
     // Methods -----------------------------
-    void Check()
+    void SaveStartPosition()
     {
         startYPosition = transform.position.y;
         checkNewPosition = true;

@@ -264,12 +264,12 @@ public class LevelGenerator : MonoBehaviour
     }
 
     /// <summary>
-    /// The ball sits 3 left of the generation point, at lane offset c. Ball 1 is hidden when it
-    /// lands at y 49.92 or 47.36. Coins are placed only when CoinChecker.needCoin is set.
+    /// The ball sits 3 left of the generation point, at lane offset greenBallY. Ball 1 is hidden
+    /// when it lands at y 49.92 or 47.36. Coins are placed only when CoinChecker.needCoin is set.
     /// </summary>
-    private void LevelBallsGeneration(int a, float c, int countBG2)
+    private void LevelBallsGeneration(int a, float greenBallY, int countBG2)
     {
-        greenballs[countBG2].transform.position = new Vector2(globalGenerationPoints[countBG2].transform.position.x - 3, globalGenerationPoints[countBG2].transform.position.y + c);
+        greenballs[countBG2].transform.position = new Vector2(globalGenerationPoints[countBG2].transform.position.x - 3, globalGenerationPoints[countBG2].transform.position.y + greenBallY);
          if(countBG2 == 1)
          {
             if (Mathf.Approximately(greenballs[countBG2].transform.position.y, 49.92f))
@@ -348,30 +348,30 @@ public class LevelGenerator : MonoBehaviour
     {
         for (int i = 0; i < greenballs.Length; i++)
         {
-            float c = 0;
+            float greenBallY = 0;
             switch (Random.Range(0, 5))
             {
                 case 0:
-                    c = PlayerController.moveCoordinate[0].y;
+                    greenBallY = PlayerController.moveCoordinate[0].y;
                     break;
                 case 1:
-                    c = PlayerController.moveCoordinate[1].y;
+                    greenBallY = PlayerController.moveCoordinate[1].y;
                     break;
                 case 2:
-                    c = PlayerController.moveCoordinate[2].y;
+                    greenBallY = PlayerController.moveCoordinate[2].y;
                     break;
                 case 3:
-                    c = PlayerController.moveCoordinate[3].y;
+                    greenBallY = PlayerController.moveCoordinate[3].y;
                     break;
                 case 4:
-                    c = PlayerController.moveCoordinate[4].y;
+                    greenBallY = PlayerController.moveCoordinate[4].y;
                     break;
             }
-            if (c == PlayerController.moveCoordinate[0].y)
+            if (greenBallY == PlayerController.moveCoordinate[0].y)
             {
-                c = PlayerController.moveCoordinate[i + 1].y;
+                greenBallY = PlayerController.moveCoordinate[i + 1].y;
             }
-            greenballs[i].transform.position = new Vector2(globalGenerationPoints[i].transform.position.x - 4, globalGenerationPoints[i].transform.position.y + c);
+            greenballs[i].transform.position = new Vector2(globalGenerationPoints[i].transform.position.x - 4, globalGenerationPoints[i].transform.position.y + greenBallY);
             greenballs[i].SetActive(true);
         }
     }

@@ -25,10 +25,10 @@ public class MissionManager : MonoBehaviour, IGameManager
         
     }
 
-    IEnumerator launchLevel(string difficultName)
+    IEnumerator launchLevel(string sceneName)
     {
         downloadScreen.gameObject.SetActive(true);
-        AsyncOperation async = SceneManager.LoadSceneAsync(difficultName);
+        AsyncOperation async = SceneManager.LoadSceneAsync(sceneName);
         while (!async.isDone)
         {
             yield return true;
